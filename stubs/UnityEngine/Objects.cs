@@ -112,10 +112,6 @@ namespace UnityEngine
 			return gameObject.GetComponent<T>();
 		}
 
-		public T[] GetComponentsInChildren<T>() where T : class
-		{
-			return gameObject.GetComponentsInChildren<T>();
-		}
 	}
 
 	public class MonoBehaviour : Component
