@@ -418,6 +418,7 @@ public class CameraCtrl : MonoBehaviour {
 			if(speedUp<1f)speedUp = 1f;
 		}
 		Zoom();
+		UpdateChangeLand();
 		// While a switch is queued, the running transition advances four times as fast so the
 		// queued one is not held back long.
 		stateTrans +=t*(switchCache!=ViewState.NULL?4:1);
@@ -436,6 +437,11 @@ public class CameraCtrl : MonoBehaviour {
 			if(curState==ViewState.Land&&preState!=ViewState.Land&&changeToLanding){
 				SendMsgToOS("LandFinish");
 				changeToLanding = false;
+				// A landscape asked for before the home screen settled is set now.
+				if(cacheLand>=0){
+					SetLand(cacheLand);
+					cacheLand = -1;
+				}
 			}
 
 			//解决AOD一次性触发问题
@@ -1393,14 +1399,39 @@ public class CameraCtrl : MonoBehaviour {
 	}
 
 	protected int cacheLand = -1;
+	/// <summary>
+	/// Makes landscape idx the current one; UpdateChangeLand then fades the previous one out and
+	/// this one in. The first one is shown at once.
+	/// </summary>
 	public void SetLand(int idx)
 	{
+		Renderer land = loadLand(idx);
+		tgtLandsPoint = idx;
+		preLandscape = landscape;
+		landscape = land;
+		if(preLandscape==null)landscape.enabled = true;
+		landCtrl = landscape.GetComponent<LandscapeRotate>();
+		landChangeTimer = 0f;
 	}
 	#region 桌面资源加载释放
 	public string landsName = "mars";
+	private Renderer[] lands;
 
+	/// <summary>
+	/// Loads landscape idx once, at the landing spot, hidden until it is shown.
+	/// </summary>
+	private Renderer loadLand(int idx){
+		if(lands==null)lands = new Renderer[landsPoint.Length];
+		if(lands[idx]==null){
+			GameObject land = Instantiate(Resources.Load<GameObject>(landsName+"_"+idx),GetLandsPosition(),GetLandsRotation());
+			lands[idx] = land.GetComponent<Renderer>();
+			lands[idx].enabled = false;
+		}
+		return lands[idx];
+	}
 
 	private void loadAllLand(){
+		for(int i = 0;i<landsPoint.Length;i++)loadLand(i);
 	}
 	#endregion
 	#endregion

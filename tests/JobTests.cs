@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -39,6 +40,11 @@ public class JobTests : IDisposable
 		Assert.True((want - got).magnitude < tolerance, "want " + want + ", got " + got);
 	}
 
+	Renderer Landscape()
+	{
+		return (Renderer)typeof(CameraCtrl).GetField("landscape", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ctrl);
+	}
+
 	float PlanetScreenY()
 	{
 		return ctrl.GetComponent<Camera>().WorldToScreenPoint(Vector3.zero).y;
@@ -50,6 +56,9 @@ public class JobTests : IDisposable
 		Assert.Equal(CameraCtrl.ViewState.AOD, ctrl.curState);
 		Near(ctrl.AOD_prdn[0].posDay, ctrl.transform.position);
 		Assert.Equal(ctrl.getAODSun(ctrl.getTimeScale()).intensity, ctrl.sunLight.intensity, 2);
+		Assert.Equal(0, ctrl.tgtLandsPoint);
+		Assert.Equal("mars_0", Landscape().gameObject.name);
+		Assert.True(Landscape().enabled);
 	}
 
 	[Fact]
@@ -97,6 +106,9 @@ public class JobTests : IDisposable
 		Assert.Equal(1f, ctrl.rt);
 		Vector3 pos = ctrl.transform.position;
 		Assert.Contains(ctrl.Lock_prdn, p => (p.posDay - pos).magnitude < 10f);
+		Assert.InRange(ctrl.getForceTimer(), 0.5f, 0.52f);
+		Scene.Play(1f);
+		Assert.Equal(1f, ctrl.getForceTimer());
 	}
 
 	[Fact]
@@ -163,5 +175,71 @@ public class JobTests : IDisposable
 		Send("ResScale_0.5");
 		Assert.Equal(540, Screen.width);
 		Assert.Equal(1200, Screen.height);
+	}
+
+	[Fact]
+	public void LandCrossFadesToTheNewLandscapeOnASettledHomeScreen()
+	{
+		Send("Desk");
+		Renderer land0 = Landscape();
+		Scene.Send(ctrl, "Land_1");
+		Scene.Play(0.25f);
+		Assert.True(ctrl.landChanging());
+		Scene.Play(3f);
+		Assert.False(ctrl.landChanging());
+		Assert.Equal("mars_1", Landscape().gameObject.name);
+		Assert.True(Landscape().enabled);
+		Assert.False(land0.enabled);
+	}
+
+	[Fact]
+	public void LandAskedForOnTheLockScreenIsSetWhenTheHomeScreenSettles()
+	{
+		Send("Lock");
+		Send("Land_1");
+		Assert.Equal(0, ctrl.tgtLandsPoint);
+		Send("Desk");
+		Assert.Equal(1, ctrl.tgtLandsPoint);
+	}
+
+	[Fact]
+	public void OffsetTurnsTheLandscapeAndItsMaterialGetsTheDay()
+	{
+		Send("TimeChange 0.5");
+		Send("Desk");
+		Vector3 cam = ctrl.transform.position;
+		float yaw = Landscape().transform.eulerAngles.y;
+		Send("Offset_50");
+		Assert.Equal(yaw + 30f, Landscape().transform.eulerAngles.y, 1);
+		Near(cam, ctrl.transform.position);
+		Assert.Equal(1f, Landscape().material.GetFloat("_dayLerp"), 2);
+	}
+
+	[Fact]
+	public void CameraChangePansTheHomeScreenWithinZeroToOne()
+	{
+		Send("Desk");
+		Vector3 cam = ctrl.transform.position;
+		Send("CameraChange 1.5");
+		Assert.False(ctrl.isShift());
+		Send("CameraChange 0.3");
+		Assert.True(ctrl.isShift());
+		Scene.Play(10f);
+		Assert.False(ctrl.isShift());
+		Near(cam + ctrl.transform.right * (ctrl.cameraOffset * 0.3f), ctrl.transform.position);
+	}
+
+	[Fact]
+	public void PlanetRotAnglesFollowTheChosenLandPoint()
+	{
+		Send("Desk");
+		Assert.Equal(23.11f, ctrl.GetPlanetRotAngleV(), 1);
+		Send("Land_1");
+		Assert.Equal(-11.57f, ctrl.GetPlanetRotAngleV(), 1);
+		float h1 = ctrl.GetPlanetRotAngleH();
+		ctrl.tgtLandsPoint = 0;
+		float h0 = ctrl.GetPlanetRotAngleH();
+		Assert.InRange(h1, -180f, 180f);
+		Assert.Equal(94.81f, (h1 - h0 + 360f) % 360f, 1);
 	}
 }
