@@ -265,9 +265,9 @@ public class CameraCtrl : MonoBehaviour {
 				tgtZoom = 0f;
 				swapSun = false;
 
-				// rt==0 with curState AOD covers a switch made right after another in the same
+				// rt==0 with preState AOD covers a switch made right after one to AOD in the same
 				// frame.
-				if(rt>=0.95f||(rt==0f&&curState==ViewState.AOD))
+				if(rt>=0.95f||(rt==0f&&preState==ViewState.AOD))
 				{
 					//如果AODOff等于-1，但是上次是落地界面进来的，则继续使用上个界面的机位。
 					if(AODOff==-1)
@@ -488,7 +488,7 @@ public class CameraCtrl : MonoBehaviour {
 		if(landCtrl!=null){
 			landCtrl.UpdateTexture(curLandLerp);
 		}
-		Vector3 acceData = Vector3.zero;
+		Vector3 acceData = forceAcce;
 		acceData.z = 0;
 		acceData.Normalize();
 		acceData.y*=(curState==ViewState.Land?0.15f:1f);
@@ -1448,6 +1448,7 @@ public class CameraCtrl : MonoBehaviour {
     public void Message(string op)
     {
         if(op == "Night" || op=="Day"){
+			forceNight = op == "Night";
 		}else if(op=="Lock"){
 			switchTo(CameraCtrl.ViewState.Lock,-1);
 		}else if(op == "Desk"){

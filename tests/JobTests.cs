@@ -242,4 +242,41 @@ public class JobTests : IDisposable
 		Assert.InRange(h1, -180f, 180f);
 		Assert.Equal(94.81f, (h1 - h0 + 360f) % 360f, 1);
 	}
+
+	[Fact]
+	public void NightAndDayMoveTheLockSunWithinASecond()
+	{
+		Send("TimeChange 0.5");
+		Send("Lock_1");
+		CameraCtrl.CameraPosRotDayNight pose = ctrl.Lock_prdn[0];
+		Scene.Send(ctrl, "Night");
+		Scene.Play(1f);
+		Assert.Equal(Mathf.Lerp(pose.intensityStart, pose.intensityEnd, 0.5f), ctrl.sunLight.intensity, 2);
+		Scene.Send(ctrl, "Day");
+		Scene.Play(1f);
+		Assert.Equal(pose.intensityStart, ctrl.sunLight.intensity, 2);
+	}
+
+	[Fact]
+	public void ChangeLockTiltsTheLockScreensFramingOnly()
+	{
+		Vector3 cam = ctrl.transform.position;
+		Send("ChangeLock");
+		Near(cam, ctrl.transform.position, 0.01f);
+		Send("Lock");
+		cam = ctrl.transform.position;
+		Send("ChangeLock");
+		Assert.True((cam - ctrl.transform.position).magnitude > 0.5f);
+	}
+
+	[Fact]
+	public void LockRightAfterAODInOneFrameTakesTheLandingsLockCamera()
+	{
+		Send("Desk");
+		ctrl.forceCamIdx = 4;
+		ctrl.Message("AOD");
+		ctrl.Message("Lock");
+		Scene.Play(3f);
+		Near(ctrl.Lock_prdn[4].posDay, ctrl.transform.position, 10f);
+	}
 }
