@@ -91,19 +91,16 @@ namespace UnityEngine
 		}
 	}
 
-	[AttributeUsage(AttributeTargets.Field)]
 	public class TooltipAttribute : Attribute
 	{
 		public TooltipAttribute(string tooltip) { }
 	}
 
-	[AttributeUsage(AttributeTargets.Field)]
 	public class HeaderAttribute : Attribute
 	{
 		public HeaderAttribute(string header) { }
 	}
 
-	[AttributeUsage(AttributeTargets.Field)]
 	public class RangeAttribute : Attribute
 	{
 		public RangeAttribute(float min, float max) { }
