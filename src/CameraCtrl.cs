@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.Rendering;
 
@@ -1556,7 +1557,7 @@ public class CameraCtrl : MonoBehaviour {
 			string tgt = op.Substring(pos);
 
 			// The value arrives as a percentage, e.g. "Offset_50" gives 0.5.
-			DeskChange(float.Parse(tgt)/100f);			
+			DeskChange(float.Parse(tgt,CultureInfo.InvariantCulture)/100f);			
 		}
 		else if(op.IndexOf("Sound")>=0)
 		{
@@ -1583,7 +1584,7 @@ public class CameraCtrl : MonoBehaviour {
 		{
 			int pos = op.IndexOf("_") + 1;
 			string tgt = op.Substring(pos);
-			float re = float.Parse(tgt);
+			float re = float.Parse(tgt,CultureInfo.InvariantCulture);
 			SetResolution(re);
 		}
 		else if(op.IndexOf("SysRes")>=0){
