@@ -654,9 +654,9 @@ public class CameraCtrl : MonoBehaviour {
 				}
 				y = quadOut(resolveRt);
 				Quaternion startSunQ = startSunQuat;
-				Quaternion endSunQ_AOD = Quaternion.Euler(lockSun.sun);
+				Quaternion endSunQ_Lock = Quaternion.Euler(lockSun.sun);
 
-				Quaternion endSunQ = Quaternion.Euler(lockSun.pSun)*endSunQ_AOD;
+				Quaternion endSunQ = Quaternion.Euler(lockSun.pSun)*endSunQ_Lock;
 
 				Quaternion curSunQ = Slerp(startSunQ,endSunQ,camQuat,y);
 
@@ -1142,10 +1142,10 @@ public class CameraCtrl : MonoBehaviour {
 		float dstIntensity = Mathf.Lerp(Lock_prdn[camIdx].intensityStart,Lock_prdn[camIdx].intensityEnd,sv);
 
 		Vector3 dstPSun = Vector3.Lerp(Lock_prdn[camIdx].sunPStart,Lock_prdn[camIdx].sunPEnd,sv);
-		Vector3 dstSin = PeriodRotation(Vector3.Lerp(Lock_prdn[camIdx].sunStart,Lock_prdn[camIdx].sunEnd,sv));
+		Vector3 dstSun = PeriodRotation(Vector3.Lerp(Lock_prdn[camIdx].sunStart,Lock_prdn[camIdx].sunEnd,sv));
 
 		SunSet ss = new SunSet {
-			sun = dstSin,
+			sun = dstSun,
 			pSun = dstPSun,
 			intensity = dstIntensity,
 		};
@@ -1178,10 +1178,10 @@ public class CameraCtrl : MonoBehaviour {
 
 		// The AOD sun angle follows the raw day fraction, not sv, so it keeps tracking the clock
 		// in night mode.
-		Vector3 dstSin = PeriodRotation(Vector3.Lerp(AOD_prdn[aodIdx].sunStart,AOD_prdn[aodIdx].sunEnd,value));
+		Vector3 dstSun = PeriodRotation(Vector3.Lerp(AOD_prdn[aodIdx].sunStart,AOD_prdn[aodIdx].sunEnd,value));
 
 		SunSet ss = new SunSet {
-			sun = dstSin,
+			sun = dstSun,
 			pSun = dstPSun,
 			intensity = dstIntensity,
 
@@ -1210,10 +1210,10 @@ public class CameraCtrl : MonoBehaviour {
 		float dstIntensity = Mathf.Lerp(Land_prdn[landIdx].intensityStart,Land_prdn[landIdx].intensityEnd,sv);
 
 		Vector3 dstPSun = Vector3.Lerp(Land_prdn[landIdx].sunPStart,Land_prdn[landIdx].sunPEnd,sv);
-		Vector3 dstSin = PeriodRotation(Vector3.Lerp(Land_prdn[landIdx].sunStart,Land_prdn[landIdx].sunEnd,sv));
+		Vector3 dstSun = PeriodRotation(Vector3.Lerp(Land_prdn[landIdx].sunStart,Land_prdn[landIdx].sunEnd,sv));
 
 		SunSet ss = new SunSet {
-			sun = dstSin,
+			sun = dstSun,
 			pSun = dstPSun,
 			intensity = dstIntensity,
 		};
@@ -1517,8 +1517,8 @@ public class CameraCtrl : MonoBehaviour {
 		{
 			int pos = op.IndexOf("_")+1;
 			string tgt = op.Substring(pos);
-			int landIdx = int.Parse(tgt) - 1;
-			switchTo(CameraCtrl.ViewState.Lock,landIdx);
+			int lockCamIdx = int.Parse(tgt) - 1;
+			switchTo(CameraCtrl.ViewState.Lock,lockCamIdx);
 		}
 		else if(op.IndexOf("Land")>=0)
 		{
@@ -1709,14 +1709,14 @@ public class CameraCtrl : MonoBehaviour {
 				}
 				for(int i = 0;i<parts.Length;i++)
 				{
-					var tmp = parts[i].colorOverLifetime;
+					var colorOverLifetime = parts[i].colorOverLifetime;
 					GradientColorKey[] keys = {
 						new GradientColorKey(Color.white,0f),
 						new GradientColorKey(Color.white,1f)
 					};
 					Gradient gradient = new Gradient();
 					gradient.SetKeys(keys, new GradientAlphaKey[] { new GradientAlphaKey(0.0f, 0.0f), new GradientAlphaKey(effectTimer, 0.25f), new GradientAlphaKey(effectTimer, 1.0f) });
-					tmp.color = gradient;
+					colorOverLifetime.color = gradient;
 				}
 			}
 
