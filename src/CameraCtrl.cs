@@ -587,12 +587,11 @@ public class CameraCtrl : MonoBehaviour {
 				curSun = Vector3.Lerp(startSunR,aodSun.sun,y);
 				curPSun = Vector3.Lerp(startPSun,aodSun.pSun,y);
 
-				Quaternion startSunQ = startSunQuat;
 				Quaternion endSunQ_AOD = Quaternion.Euler(aodSun.sun);
 
 				Quaternion endSunQ = Quaternion.Euler(aodSun.pSun)*endSunQ_AOD;
 
-				Quaternion curSunQ = Quaternion.Slerp(startSunQ,endSunQ,y);
+				Quaternion curSunQ = Quaternion.Slerp(startSunQuat,endSunQ,y);
 
 				sunDirect.rotation = curSunQ;
 
@@ -653,12 +652,11 @@ public class CameraCtrl : MonoBehaviour {
 					lockSun.sun.y -= 360;
 				}
 				y = quadOut(resolveRt);
-				Quaternion startSunQ = startSunQuat;
 				Quaternion endSunQ_Lock = Quaternion.Euler(lockSun.sun);
 
 				Quaternion endSunQ = Quaternion.Euler(lockSun.pSun)*endSunQ_Lock;
 
-				Quaternion curSunQ = Slerp(startSunQ,endSunQ,camQuat,y);
+				Quaternion curSunQ = Slerp(startSunQuat,endSunQ,camQuat,y);
 
 				sunDirect.rotation = curSunQ;
 
@@ -698,7 +696,6 @@ public class CameraCtrl : MonoBehaviour {
 		}
 		else
 		{
-			float x = rt;
 			// The landing pose uses sinOut then quadInOut, so the camera leaves fast and settles
 			// softly.
 			float y = quadInOut(sinOut(rt));			
@@ -732,13 +729,12 @@ public class CameraCtrl : MonoBehaviour {
 			curSun = Vector3.Lerp(startSun,landSun.sun,y);
 			curPSun = Vector3.Lerp(startPSun,landSun.pSun,y);
 
-			Quaternion startSunQ = startSunQuat;
 			Quaternion endSunQ = Quaternion.Euler(landSun.pSun) * Quaternion.Euler(landSun.sun);
 			
-			Quaternion curSunQ = Slerp(startSunQ,endSunQ,camQuat,y); 
+			Quaternion curSunQ = Slerp(startSunQuat,endSunQ,camQuat,y); 
 			sunDirect.rotation = curSunQ;
 
-			y = sinInOut(x);
+			y = sinInOut(rt);
 
 
 			targetIntensitySun = Mathf.Lerp(startSunIntensity,landSun.intensity,y);
@@ -1374,7 +1370,7 @@ public class CameraCtrl : MonoBehaviour {
 
 			 // Converts to degrees and shifts by -180, then wraps so the result stays in
 			 // -180..180.
-			 float h = (float)(180/3.1415926f * Mathf.Atan2(pos.z,pos.x) - 180);
+			 float h = 180/3.1415926f * Mathf.Atan2(pos.z,pos.x) - 180;
 			if(h< -180)h+=360f;
 			 return h;
 		}
@@ -1385,7 +1381,7 @@ public class CameraCtrl : MonoBehaviour {
 	{
 
 		Vector3 pos = landsPoint[tgtLandsPoint].localPosition;
-		return (float)(180/3.1415926f * Mathf.Atan2(pos.y,(float)Mathf.Sqrt((pos.x*pos.x + pos.z*pos.z))));
+		return 180/3.1415926f * Mathf.Atan2(pos.y,Mathf.Sqrt(pos.x*pos.x + pos.z*pos.z));
 	}
 
 	public Vector3 GetLandsPosition()
@@ -1563,8 +1559,7 @@ public class CameraCtrl : MonoBehaviour {
 		{
 			int pos = op.IndexOf("_")+1;
 			string tgt = op.Substring(pos);
-			int set = tgt== "On"?1:0;
-			SoundSet(set==1);
+			SoundSet(tgt== "On");
 		}
 		else if(op.IndexOf("Refresh")>=0)
 		{
