@@ -5,7 +5,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// The rules the jobs rest on that need no scene, on a CameraCtrl made the way the engine makes it.
+/// The easing and angle rules that need no scene, on a CameraCtrl made the way the engine makes it.
 /// </summary>
 public class RuleTests
 {

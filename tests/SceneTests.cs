@@ -6,16 +6,16 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// One test a job, through the example's scene: each starts the scene and plays 3 seconds, as the
-/// example does, and reads the host's replies from standard output.
+/// The wallpaper's commands through the example's scene: each test starts the scene and plays 3
+/// seconds, as the example does, and reads the host's replies from standard output.
 /// </summary>
-public class JobTests : IDisposable
+public class SceneTests : IDisposable
 {
 	readonly CameraCtrl ctrl = Scene.Build();
 	readonly StringWriter host = new StringWriter();
 	readonly TextWriter terminal = System.Console.Out;
 
-	public JobTests()
+	public SceneTests()
 	{
 		System.Console.SetOut(host);
 		Scene.Play(3f);
